@@ -6,6 +6,36 @@ namespace Xam13H_S
 {
     internal sealed partial class mdlCommon
     {
+        internal struct SubjectInfo
+        {
+            public string sSubjectNameEN, sInitInstallDir, sDatabaseDir, sInitTempDir, sInitTempDrive, sSourceDir, sDefTemplate, sZenbunKensakuPreView;
+            public string sInstallFlag, sTestMakeOption, sTestMakeHistory, sTestOutPutInfo, sInitWpApp, sUpdateFile, sUpdateYear;
+            public string sCompanyName, sProductName, sProductVersion, sUserName, sRegKey, sSerialKey, sUserLevel;
+            public string[] sDataDir;
+            public bool b2000, b2001, b2002, b2003, b2004, b2005, b2006, b2007, b2008, b2009, b2010, b2011, b2012, b2013;
+            public bool bEnableRegDialog, bEnableNendoDialog;
+            public int iTestMakeOrder, iUpdateMode;
+            public DateTime dtInstallDate;
+        }
+
+        internal const string FORMAT_DATETIME = "yyyy/MM/dd HH:mm:ss";
+        internal const string MSGTTL_ERR = "エラー";
+        internal static SubjectInfo strctMySubject;
+        internal static bool pb_bUseProxy;
+        internal static string pb_sProxyURL, pb_sProxyPort;
+        internal static bool pb_bRefNone2000, pb_bRefNone2001, pb_bRefNone2002, pb_bRefNone2003, pb_bRefNone2004, pb_bRefNone2005, pb_bRefNone2006;
+        internal static bool pb_bRefNone2007, pb_bRefNone2008, pb_bRefNone2009, pb_bRefNone2010, pb_bRefNone2011, pb_bRefNone2012, pb_bRefNone2013;
+        // Values gathered by SetRegValueUAC: { key, name, value }.
+        private static System.Collections.Generic.List<string[]> m_RegValues = new System.Collections.Generic.List<string[]>();
+
+        [STAThread]
+        public static void Main()
+        {
+            strctMySubject.sSubjectNameEN = "Xam13H";
+            ReadRegistry();
+            System.Windows.Forms.Application.Run(new frmMain());
+        }
+
         private static void ReadRegistry()
         {
             try
@@ -202,6 +232,43 @@ namespace Xam13H_S
                 Interaction.MsgBox("(ReadRegistry)エラー：" + Conversions.ToString(Information.Err().Number) + "\r\n" + Information.Err().Description, MsgBoxStyle.OkOnly, null);
                 ProjectData.ClearProjectError();
             }
+        }
+
+        // Under UAC a write to HKLM needs elevation, so values are gathered and then written at once.
+        // bClear empties the gathered values; a name gathers one; an empty name writes them all (Mono has no UAC: directly).
+        internal static bool SetRegValueUAC(bool bClear, bool bLocalMachine, string sSubKey, string sName, string sValue)
+        {
+            if (bClear)
+            {
+                m_RegValues.Clear();
+                return true;
+            }
+            if (Operators.CompareString(sName, "", false) != 0)
+            {
+                string sKey = Conversions.ToString(Interaction.IIf(bLocalMachine, "HKEY_LOCAL_MACHINE", "HKEY_CURRENT_USER")) + @"\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN;
+                m_RegValues.Add(new string[] { sKey + Conversions.ToString(Interaction.IIf(Operators.CompareString(sSubKey, "", false) != 0, @"\" + sSubKey, "")), sName, sValue });
+                return true;
+            }
+            try
+            {
+                foreach (string[] Value in m_RegValues)
+                {
+                    My.MyProject.Computer.Registry.SetValue(Value[0], Value[1], Value[2]);
+                }
+                return true;
+            }
+            catch (Exception exception1)
+            {
+                ProjectData.SetProjectError(exception1);
+                ProjectData.ClearProjectError();
+                return false;
+            }
+        }
+
+        // Copies the recorded test results (TestResult.csv in the database folder) to sFileName.
+        internal static void ExportTestResult(string sFileName)
+        {
+            System.IO.File.Copy(System.IO.Path.Combine(strctMySubject.sDatabaseDir, "TestResult.csv"), sFileName, true);
         }
     }
 }

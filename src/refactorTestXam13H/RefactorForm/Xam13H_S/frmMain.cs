@@ -1,3 +1,5 @@
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.Management;
 using System.Runtime.CompilerServices;
@@ -25,6 +27,26 @@ namespace Xam13H_S
 				if (_MenuTResultExp != null) {
 					_MenuTResultExp.Click += click;
 				}
+			}
+		}
+
+		private void MenuTResultExp_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				SaveFileDialog dlg = new SaveFileDialog();
+				dlg.FileName = "TestResult.csv";
+				dlg.Filter = "CSVファイル (*.csv)|*.csv|すべてのファイル (*.*)|*.*";
+				if (dlg.ShowDialog(this) == DialogResult.OK)
+				{
+					mdlCommon.ExportTestResult(dlg.FileName);
+				}
+			}
+			catch (Exception exception1)
+			{
+				ProjectData.SetProjectError(exception1);
+				Interaction.MsgBox("(MenuTResultExp_Click)エラー：" + Conversions.ToString(Information.Err().Number) + "\r\n" + Information.Err().Description, MsgBoxStyle.OkOnly, null);
+				ProjectData.ClearProjectError();
 			}
 		}
 	}
