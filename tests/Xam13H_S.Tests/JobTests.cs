@@ -54,7 +54,7 @@ namespace Xam13H_S.Tests
                 finally
                 {
                     if (!program.HasExited) program.Kill();
-                    Directory.Delete(registry, true);
+                    if (Directory.Exists(registry)) Directory.Delete(registry, true);
                 }
             }
         }
