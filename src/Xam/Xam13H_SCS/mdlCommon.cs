@@ -40,7 +40,7 @@ namespace Xam13H_S
         {
             try
             {
-                string Str = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013", "UseProxy", ""));
+                string Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013", "UseProxy", "")));
                 pb_bUseProxy = Conversions.ToBoolean(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Operators.CompareString("true", Str.ToLower(), false) == 0, false));
                 pb_sProxyURL = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013", "ProxyURL", ""));
                 pb_sProxyPort = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013", "ProxyPort", "80"));
