@@ -149,7 +149,7 @@ namespace Xam13H_S
                 strctMySubject.sSourceDir = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "SourceDir", ""));
                 strctMySubject.sDefTemplate = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "DefaultTemplate", "")));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "IndexSelect", "")));
-                strctMySubject.sZenbunKensakuPreView = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"Normal"));
+                strctMySubject.sZenbunKensakuPreView = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "Normal"));
                 strctMySubject.sInstallFlag = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "InstallFlag", "")));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "Select00", "")));
                 strctMySubject.b2000 = Conversions.ToBoolean(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Operators.CompareString("true", Str.ToLower(), false) == 0, false));
@@ -180,20 +180,20 @@ namespace Xam13H_S
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "Select13", "")));
                 strctMySubject.b2013 = Conversions.ToBoolean(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Operators.CompareString("true", Str.ToLower(), false) == 0, false));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "TestMakeOption", "")));
-                strctMySubject.sTestMakeOption = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"Auto"));
+                strctMySubject.sTestMakeOption = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "Auto"));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "TestMakeRecord", "")));
-                strctMySubject.sTestMakeHistory = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"yes"));
+                strctMySubject.sTestMakeHistory = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "yes"));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "TestMondaiOrder", "")));
-                strctMySubject.iTestMakeOrder = Conversions.ToInteger(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Conversion.Val(Str), (object)0));
+                strctMySubject.iTestMakeOrder = Conversions.ToInteger(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Conversion.Val(Str), 0));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "TestOutputInfo", "")));
-                strctMySubject.sTestOutPutInfo = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"11100000"));
+                strctMySubject.sTestOutPutInfo = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "11100000"));
                 strctMySubject.sInitWpApp = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "WpApp", "")));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "WebUpdateMode", "")));
-                strctMySubject.iUpdateMode = Conversions.ToInteger(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Conversion.Val(Str), (object)1));
+                strctMySubject.iUpdateMode = Conversions.ToInteger(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Conversion.Val(Str), 1));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "WebUpdateFile", "")));
-                strctMySubject.sUpdateFile = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"10011111"));
+                strctMySubject.sUpdateFile = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "10011111"));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "WebUpdateYear", "")));
-                strctMySubject.sUpdateYear = Conversions.ToString(Interaction.IIf((Operators.CompareString(Str, "", false) != 0) & (Str.Length == 9), (object)Str, (object)Str.PadLeft(9, '0')));
+                strctMySubject.sUpdateYear = Conversions.ToString(Interaction.IIf((Operators.CompareString(Str, "", false) != 0) & (Str.Length == 9), Str, Str.PadLeft(9, '0')));
                 strctMySubject.sCompanyName = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "COMPANYNAME", ""));
                 strctMySubject.sProductName = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "ProductName", ""));
                 strctMySubject.sProductVersion = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "ProductVersion", ""));
@@ -201,7 +201,7 @@ namespace Xam13H_S
                 strctMySubject.sRegKey = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "REGKEY", ""));
                 strctMySubject.sSerialKey = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "SerialNum", ""));
                 Str = Conversions.ToString(Operators.ConcatenateObject("", My.MyProject.Computer.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN, "UserLevel", "")));
-                strctMySubject.sUserLevel = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, (object)Str, (object)"normal"));
+                strctMySubject.sUserLevel = Conversions.ToString(Interaction.IIf(Operators.CompareString(Str, "", false) != 0, Str, "normal"));
                 Str = Conversions.ToString(My.MyProject.Computer.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\LANRILOR\XAM2013\" + strctMySubject.sSubjectNameEN + @"\INFO", "INSTDATE", ""));
                 try
                 {
