@@ -251,9 +251,9 @@ namespace Xam13H_S
             }
             try
             {
-                foreach (string[] Value in m_RegValues)
+                foreach (string[] RegValue in m_RegValues)
                 {
-                    My.MyProject.Computer.Registry.SetValue(Value[0], Value[1], Value[2]);
+                    My.MyProject.Computer.Registry.SetValue(RegValue[0], RegValue[1], RegValue[2]);
                 }
                 return true;
             }
